@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AnimScript : MonoBehaviour
+{
+	public void DisableObject()
+	{
+		gameObject.SetActive(false);
+	}
+}

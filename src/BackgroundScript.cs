@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BackgroundScript : MonoBehaviour
+{
+	public AudioClip Music;
+	public float Volume;
+}

@@ -1,0 +1,81 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PlayerLevelUIScript : MonoBehaviour
+{
+    public Text LevelCount;
+    public Slider LevelBar;
+    public float LevelBarStep;
+    public GameObject LevelUpIndicator;
+
+    private bool bHasExpUpdated;
+    private float fNewExpBarValue;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        LevelUpIndicator.SetActive(false);
+        LevelCount.text = SaveLoadScript.Level.ToString();
+        if (SaveLoadScript.Level <= 100)
+        {
+            LevelBar.value = ((float)SaveLoadScript.Experience / (float)SaveLoadScript.Level);
+            Debug.Log("EXP VALUE: " + SaveLoadScript.Experience);
+        }
+        else
+        {
+            LevelBar.value = SaveLoadScript.Experience / 100f;
+        }
+        bHasExpUpdated = false;
+    }
+
+    public void GainExperience(int amountIncreased)
+    {
+        SaveLoadScript.Experience += amountIncreased;
+        if(SaveLoadScript.Level <= 100)
+        {
+            if (SaveLoadScript.Experience >= SaveLoadScript.Level)
+            {
+                SaveLoadScript.Experience -= SaveLoadScript.Level;
+                SaveLoadScript.Level++;
+            }
+            fNewExpBarValue = ((float)SaveLoadScript.Experience / (float)SaveLoadScript.Level);
+        }
+        else
+        {
+            if (SaveLoadScript.Experience > 100)
+            {
+                SaveLoadScript.Experience -= 100;
+                SaveLoadScript.Level++;
+            }
+            fNewExpBarValue = SaveLoadScript.Experience / 100f;
+        }
+        bHasExpUpdated = true;
+        SaveLoadScript.Save();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (bHasExpUpdated)
+        {
+            if (LevelBar.value < fNewExpBarValue)
+            {
+                LevelBar.value += LevelBarStep;
+                if (LevelBar.value >= fNewExpBarValue)
+                    bHasExpUpdated = false;
+            }
+            else
+            {
+                LevelBar.value += LevelBarStep;
+                if (LevelBar.value >= 1.0f)
+                {
+                    LevelCount.text = SaveLoadScript.Level.ToString();
+                    LevelBar.value = 0;    //reset step
+                    LevelUpIndicator.SetActive(true);
+                    if (fNewExpBarValue == 0)
+                        bHasExpUpdated = false;
+                }
+            }
+        }
+    }
+}
