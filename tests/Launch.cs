@@ -47,7 +47,32 @@ static class Launch
     /// <summary>Shoots the ball straight up from the bottom of the screen.</summary>
     public static void Shoot(this Host game) => game.Run("swipe 540 300 540 1300");
 
+    /// <summary>A shot into the basket, until the ball is back and the basket has moved.</summary>
+    public static void Basket(this Host game)
+    {
+        game.Shoot();
+        game.Run("hit Bucket");
+        game.Run("wait 2.2");
+    }
+
+    /// <summary>A shot onto the floor, until the ball is back.</summary>
+    public static void Miss(this Host game)
+    {
+        game.Shoot();
+        game.Run("hit Floor");
+        game.Run("wait 2.1");
+    }
+
+    /// <summary>From now on, each basket offers this pickup and no other.</summary>
+    public static void Offer(string pickup)
+    {
+        foreach (ObjManagerScript.ObjData data in ObjManagerScript.ScriptObject.Objects)
+            (data.Chance, data.MinScore) = (data.Object.name == pickup ? 100 : 0, 0);
+    }
+
     public static string Show(this Host game) => game.Run("show");
+
+    public static int BallIcons(this Host game) => game.Show().Split('\n').Count(l => l.StartsWith("Image Ball"));
 
     /// <summary>What the game's Debug.Log and the services print while the action runs.</summary>
     public static string Printed(Action action)
