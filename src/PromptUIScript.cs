@@ -100,6 +100,7 @@ public class PromptUIScript : MonoBehaviour
     {
         if (enable)
         {
+            SaveLoadScript.BallCount = 4;
             ExtraBallCount.text = "x " + SaveLoadScript.ExtraBallCard;
             UseExtraBallPrompt.SetActive(true);
             this.gameObject.SetActive(true);
