@@ -95,10 +95,10 @@ public class CardsToggleScript : MonoBehaviour
                 {
                     // The toggle shows the spent card and stays unclickable until ResetToggleImage
                     // is called.
+                    DisableCardsToggle();
                     GetComponent<Image>().sprite = TwoPointCard.GetComponent<Image>().sprite;
                     SaveLoadScript.TwoPtsCard--;
                     ObjManagerScript.ScriptObject.GetActiveBall().GetComponent<BallScript>().SetPoint(points, TwoPointFXImg);
-                    DisableCardsToggle();
                     GetComponent<Button>().interactable = false;
 
                     if (SaveLoadScript.SoundOption) GetComponent<AudioSource>().Play();
@@ -117,10 +117,10 @@ public class CardsToggleScript : MonoBehaviour
             {
                 if(ObjManagerScript.ScriptObject.GetActiveBall())
                 {
+                    DisableCardsToggle();
                     GetComponent<Image>().sprite = ThreePointCard.GetComponent<Image>().sprite;
                     SaveLoadScript.ThreePtsCard--;
                     ObjManagerScript.ScriptObject.GetActiveBall().GetComponent<BallScript>().SetPoint(points, ThreePointFXImg);
-                    DisableCardsToggle();
                     GetComponent<Button>().interactable = false;
 
                     if (SaveLoadScript.SoundOption) GetComponent<AudioSource>().Play();
