@@ -274,7 +274,7 @@ public static class Scene
 
     static void BallPrefab(string name, float zRotation, float torque)
     {
-        var ball = new GameObject(name) { tag = "Ball", layer = 8 };
+        var ball = new GameObject(name) { tag = "Ball" };
         With<SpriteRenderer>(ball, r => r.sprite = new Sprite(name));
         Sound(ball, "Bounce", 0.3f);
         With<Rigidbody2D>(ball);

@@ -32,9 +32,8 @@ namespace UnityEngine
         }
 
         /// <summary>The object leaves the scene and its parent.</summary>
-        public static void Destroy(Object obj)
+        public static void Destroy(GameObject go)
         {
-            if (obj is not GameObject go) { obj.destroyed = true; return; }
             foreach (GameObject g in go.SelfAndDescendants()) g.destroyed = true;
             go.transform.SetParent(null);
             Engine.Asset(go);
@@ -46,7 +45,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject(string name)
         {
@@ -56,7 +54,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; private set; }
-        public GameObject gameObject => this;
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -97,7 +94,7 @@ namespace UnityEngine
 
         internal GameObject CloneTree(Dictionary<Object, Object> copies)
         {
-            var copy = new GameObject(name) { tag = tag, layer = layer, activeSelf = activeSelf };
+            var copy = new GameObject(name) { tag = tag, activeSelf = activeSelf };
             Engine.roots.Remove(copy);
             copies[this] = copy;
             copies[transform] = copy.transform;
@@ -122,7 +119,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();

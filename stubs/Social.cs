@@ -88,5 +88,5 @@ namespace GooglePlayGames.BasicApi
 namespace GooglePlayGames.Native
 {
     /// <summary>Success above zero, failures at zero and below.</summary>
-    public enum ResponseStatus { Timeout = -5, InternalError = -2, Success = 1 }
+    public enum ResponseStatus { InternalError = -2, Success = 1 }
 }
