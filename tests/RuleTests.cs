@@ -193,4 +193,27 @@ public class RuleTests
         Assert.DoesNotContain("LoadingText", screen);
         Assert.Equal("DefaultBackground", SaveLoadScript.UnlockedBackgrounds[0]);
     }
+
+    [Fact]
+    public void UnlockingAtFiveTenOrFifteenBallsOrThreeOrSixAreasReportsItsAchievement()
+    {
+        Host game = Launch.Game();
+        game.Run("tap AcceptTerms");
+        (SaveLoadScript.Level, SaveLoadScript.StarCount) = (3, 500);
+        SaveLoadScript.UnlockedBalls.AddRange(new[] { "Old1", "Old2", "Old3", "Old4", "Old5", "Old6", "Old7" });
+        SaveLoadScript.UnlockedBackgrounds.Add("OldArea");
+        game.Run("tap Shop");
+        game.Run("tap BallsTab");
+        game.Run("tap FireBallCost");
+        game.Run("tap ItemObtainedOK");
+        game.Run("tap GoldBallCost");
+        game.Run("tap ItemObtainedOK");
+        game.Run("tap AreasTab");
+        game.Run("tap ForestCost");
+        string achievements = Launch.Printed(UnityEngine.Social.ShowAchievementsUI);
+        Assert.Contains("UNLOCK_10_BALLS", achievements);
+        Assert.DoesNotContain("UNLOCK_5_BALLS", achievements);
+        Assert.Contains("UNLOCK_3_AREAS", achievements);
+        Assert.Equal(11, SaveLoadScript.UnlockedBalls.Count);
+    }
 }
