@@ -50,6 +50,10 @@ public class Host
             .Where(b => b != null && b.name == name).OrderBy(b => !b.gameObject.activeInHierarchy).FirstOrDefault();
         if (button == null) return "No button named " + name + "\n";
         if (!button.gameObject.activeInHierarchy) return name + " is not on the screen\n";
+        // An open panel (the prompts, the shop, the scores menu) drawn after the button, over it, takes the click.
+        GameObject panel = Engine.Objects().SkipWhile(g => g != button.gameObject).FirstOrDefault(g => g.activeInHierarchy
+            && (g.GetComponent<PromptUIScript>() != null || g.GetComponent<ShopScript>() != null || g.GetComponent<ScoresScript>() != null));
+        if (panel != null) return name + " is covered by " + panel.name + "\n";
         if (!button.enabled || !button.interactable) return name + " can't be clicked now\n";
         button.onClick.Invoke();
         Engine.Frame(FrameTime);

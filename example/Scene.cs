@@ -113,35 +113,9 @@ public static class Scene
         gameplay.FinalScore = Label("FinalScore", gameplay.GameOverMenu);
         gameplay.AdButton = Button(Obj("AdButton", gameplay.GameOverMenu), ads.ShowRewardedAd).gameObject;
         gameplay.RateButton = Button(Obj("RateButton", gameplay.GameOverMenu)).gameObject;
-
-        // Prompts.
-        var prompts = Obj("Prompts", ui.gameObject);
-        PromptUIScript prompt = ui.PromptUI = With<PromptUIScript>(prompts);
-        Sound(prompts, "PromptSound", 0.5f);
-        prompt.TermsPrompt = Obj("TermsPrompt", prompts);
-        Label("TermsText", prompt.TermsPrompt, "Accept the terms of use to play.");
-        Button(Obj("AcceptTerms", prompt.TermsPrompt), prompt.AcceptTerms);
-        prompt.TutorialPrompt = Hidden(Obj("TutorialPrompt", prompts));
-        Label("TutorialText", prompt.TutorialPrompt, "Swipe the ball into the basket.");
-        Button(Obj("TutorialOK", prompt.TutorialPrompt), () => prompt.EnableTutorial(false));
-        prompt.UseExtraBallPrompt = Hidden(Obj("UseExtraBallPrompt", prompts));
-        Img("ExtraBallCardImage", prompt.UseExtraBallPrompt, "ExtraBallCard");
-        prompt.ExtraBallCount = Label("ExtraBallCount", prompt.UseExtraBallPrompt);
-        Button(Obj("UseCard", prompt.UseExtraBallPrompt), () => { prompt.UseExtraBallCard(); prompt.EnableExtraCardPrompt(false); });
-        Button(Obj("NoCard", prompt.UseExtraBallPrompt), () => prompt.EnableExtraCardPrompt(false));
-        prompt.NotEnoughStarsPrompt = Hidden(Obj("NotEnoughStarsPrompt", prompts));
-        Label("NotEnoughStarsText", prompt.NotEnoughStarsPrompt, "Not enough stars.");
-        Button(Obj("NotEnoughStarsOK", prompt.NotEnoughStarsPrompt), () => prompt.EnableNotEnoughStarsPrompt(false));
-        prompt.ItemObtained = Hidden(Obj("ItemObtained", prompts));
-        Img("ItemImage", prompt.ItemObtained, "Item");
-        Img("StarImage", prompt.ItemObtained, "Star");
-        Label("ItemMessage", prompt.ItemObtained);
-        Button(Obj("ItemObtainedOK", prompt.ItemObtained), prompt.DisableItemObtainedPrompt);
-        prompt.ValueBundleObtained = Hidden(Obj("ValueBundleObtained", prompts));
-        Label("ValueBundleText", prompt.ValueBundleObtained, "Value bundle: +50 of each card.");
-        Button(Obj("ValueBundleOK", prompt.ValueBundleObtained), () => prompt.EnableValueBundleObtained(false));
-        prompt.LoadingPrompt = Hidden(Obj("LoadingPrompt", prompts));
-        Label("LoadingText", prompt.LoadingPrompt, "Loading...");
+        // Later siblings are drawn on top: the menu buttons over the HUD, the shop and the
+        // scores menu over these, the prompts over all.
+        ui.MenuButtonsUI = Obj("MenuButtons", ui.gameObject);
 
         // Shop.
         var shopObject = Obj("ShopMenu", ui.gameObject);
@@ -192,7 +166,36 @@ public static class Scene
         }
         Button(Obj("CloseScores", scoresObject), () => scores.EnableMenu(false));
 
-        ui.MenuButtonsUI = Obj("MenuButtons", ui.gameObject);
+        // Prompts.
+        var prompts = Obj("Prompts", ui.gameObject);
+        PromptUIScript prompt = ui.PromptUI = With<PromptUIScript>(prompts);
+        Sound(prompts, "PromptSound", 0.5f);
+        prompt.TermsPrompt = Obj("TermsPrompt", prompts);
+        Label("TermsText", prompt.TermsPrompt, "Accept the terms of use to play.");
+        Button(Obj("AcceptTerms", prompt.TermsPrompt), prompt.AcceptTerms);
+        prompt.TutorialPrompt = Hidden(Obj("TutorialPrompt", prompts));
+        Label("TutorialText", prompt.TutorialPrompt, "Swipe the ball into the basket.");
+        Button(Obj("TutorialOK", prompt.TutorialPrompt), () => prompt.EnableTutorial(false));
+        prompt.UseExtraBallPrompt = Hidden(Obj("UseExtraBallPrompt", prompts));
+        Img("ExtraBallCardImage", prompt.UseExtraBallPrompt, "ExtraBallCard");
+        prompt.ExtraBallCount = Label("ExtraBallCount", prompt.UseExtraBallPrompt);
+        Button(Obj("UseCard", prompt.UseExtraBallPrompt), () => { prompt.UseExtraBallCard(); prompt.EnableExtraCardPrompt(false); });
+        Button(Obj("NoCard", prompt.UseExtraBallPrompt), () => prompt.EnableExtraCardPrompt(false));
+        prompt.NotEnoughStarsPrompt = Hidden(Obj("NotEnoughStarsPrompt", prompts));
+        Label("NotEnoughStarsText", prompt.NotEnoughStarsPrompt, "Not enough stars.");
+        Button(Obj("NotEnoughStarsOK", prompt.NotEnoughStarsPrompt), () => prompt.EnableNotEnoughStarsPrompt(false));
+        prompt.ItemObtained = Hidden(Obj("ItemObtained", prompts));
+        Img("ItemImage", prompt.ItemObtained, "Item");
+        Img("StarImage", prompt.ItemObtained, "Star");
+        Label("ItemMessage", prompt.ItemObtained);
+        Button(Obj("ItemObtainedOK", prompt.ItemObtained), prompt.DisableItemObtainedPrompt);
+        prompt.ValueBundleObtained = Hidden(Obj("ValueBundleObtained", prompts));
+        Label("ValueBundleText", prompt.ValueBundleObtained, "Value bundle: +50 of each card.");
+        Button(Obj("ValueBundleOK", prompt.ValueBundleObtained), () => prompt.EnableValueBundleObtained(false));
+        prompt.LoadingPrompt = Hidden(Obj("LoadingPrompt", prompts));
+        Label("LoadingText", prompt.LoadingPrompt, "Loading...");
+
+        // The menu buttons' handlers.
         Button(Obj("Play", ui.MenuButtonsUI), () => prompt.EnableExtraCardPrompt(true));
         Button(Obj("Shop", ui.MenuButtonsUI), () => shop.EnableMenu(true));
         Button(Obj("Scores", ui.MenuButtonsUI), () => scores.EnableMenu(true));

@@ -52,6 +52,20 @@ public class HostTests
     }
 
     [Fact]
+    public void AButtonUnderAnOpenPromptCantBeTapped()
+    {
+        Host game = Launch.Game();
+        Assert.Equal("Play is covered by Prompts\n", game.Run("tap Play"));
+        string screen = game.Show();
+        Assert.Contains("Button AcceptTerms", screen);
+        Assert.DoesNotContain("Text Score", screen);
+
+        game.Run("tap AcceptTerms");
+        Assert.Equal("", game.Run("tap Play"));
+        Assert.Contains("Button UseCard", game.Show());
+    }
+
+    [Fact]
     public void AWrongCommandOrNameSaysSoAndTheLoopGoesOn()
     {
         Host game = Launch.Game();

@@ -127,9 +127,11 @@ public class ServiceTests
     {
         Host game = Launch.Game();
         Assert.False(Social.localUser.authenticated);
-        Assert.Contains("Leaderboards: none reported", Launch.Printed(() => game.Run("tap Leaderboard")));
+        // The terms prompt covers the Leaderboard button: its not-signed-in branch is called directly.
+        Assert.Contains("Leaderboards: none reported", Launch.Printed(() => GameServicesScript.ScriptObject.ShowLeaderboard()));
         Assert.True(Social.localUser.authenticated);
 
+        game.Run("tap AcceptTerms");
         SaveLoadScript.ExtraBallCard = 1;
         game.Run("tap Play");
         game.Run("tap UseCard");
