@@ -59,7 +59,7 @@ public class AdScript : MonoBehaviour
 				{
 					SaveLoadScript.ExtraBallCard += 3;
 					SaveLoadScript.Save();
-					Sprite itemImg = UIScript.ScriptObject.PromptUI.UseExtraBallPrompt.GetComponentInChildren<UnityEngine.UI.Image>().sprite;
+					Sprite itemImg = UIScript.ScriptObject.PromptUI.UseExtraBallPrompt.GetComponentInChildren<UnityEngine.UI.Image>(true).sprite;
 					UIScript.ScriptObject.PromptUI.EnableItemObtainedPrompt(itemImg, "CARD +3");
 				}
 				else
@@ -139,7 +139,7 @@ public class AdScript : MonoBehaviour
 		{
 			SaveLoadScript.ExtraBallCard += 3;
 			SaveLoadScript.Save();
-			Sprite itemImg = UIScript.ScriptObject.PromptUI.UseExtraBallPrompt.GetComponentInChildren<UnityEngine.UI.Image>().sprite;
+			Sprite itemImg = UIScript.ScriptObject.PromptUI.UseExtraBallPrompt.GetComponentInChildren<UnityEngine.UI.Image>(true).sprite;
 			UIScript.ScriptObject.PromptUI.EnableItemObtainedPrompt(itemImg, "CARD +3");
 		}
 		else if(SaveLoadScript.TwoPtsCard <= 94)

@@ -43,7 +43,7 @@ public class PromptUIScript : MonoBehaviour
     {
         ItemObtained.transform.GetChild(0).gameObject.SetActive(false);
         ItemObtained.transform.GetChild(1).gameObject.SetActive(true);
-        ItemObtained.GetComponentInChildren<Text>().text = "+" + count;
+        ItemObtained.GetComponentInChildren<Text>(true).text = "+" + count;
         ItemObtained.SetActive(true);
         this.gameObject.SetActive(true);
         if (SaveLoadScript.SoundOption)
@@ -59,8 +59,8 @@ public class PromptUIScript : MonoBehaviour
         {
             ItemObtained.transform.GetChild(0).gameObject.SetActive(true);
             ItemObtained.transform.GetChild(1).gameObject.SetActive(false);
-            ItemObtained.GetComponentInChildren<Image>().sprite = image;
-            ItemObtained.GetComponentInChildren<Text>().text = message;
+            ItemObtained.GetComponentInChildren<Image>(true).sprite = image;
+            ItemObtained.GetComponentInChildren<Text>(true).text = message;
             ItemObtained.SetActive(true);
             this.gameObject.SetActive(true);
             if (SaveLoadScript.SoundOption)

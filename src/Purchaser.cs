@@ -108,7 +108,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
             SaveLoadScript.Save();
             UIScript.ScriptObject.ShopUI.ExtraBallCardCount.text = SaveLoadScript.ExtraBallCard.ToString();
 
-            Sprite sprite = UIScript.ScriptObject.PromptUI.UseExtraBallPrompt.GetComponentInChildren<Image>().sprite;
+            Sprite sprite = UIScript.ScriptObject.PromptUI.UseExtraBallPrompt.GetComponentInChildren<Image>(true).sprite;
             UIScript.ScriptObject.PromptUI.EnableItemObtainedPrompt(sprite, "CARD +20");
 
             UIScript.ScriptObject.ShopUI.CheckBonusItemLimits();

@@ -355,7 +355,7 @@ public class ShopScript : MonoBehaviour{
             StarCount.text = SaveLoadScript.StarCount.ToString();
             ExtraBallCardCount.text = SaveLoadScript.ExtraBallCard.ToString();
 
-            Sprite sprite = UIScript.ScriptObject.PromptUI.UseExtraBallPrompt.GetComponentInChildren<Image>().sprite;
+            Sprite sprite = UIScript.ScriptObject.PromptUI.UseExtraBallPrompt.GetComponentInChildren<Image>(true).sprite;
             UIScript.ScriptObject.PromptUI.EnableItemObtainedPrompt(sprite, "CARD +1");
             CheckBonusItemLimits();
         }

@@ -73,12 +73,13 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-        /// <summary>The object itself, then its children depth-first, skipping inactive children.</summary>
-        public T GetComponentInChildren<T>()
+        /// <summary>The object itself, then its children depth-first, skipping inactive objects unless asked.</summary>
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
+            if (!includeInactive && !activeInHierarchy) return default;
             T found = GetComponent<T>();
             foreach (Transform child in transform.children)
-                if (found == null && child.gameObject.activeSelf) found = child.gameObject.GetComponentInChildren<T>();
+                if (found == null) found = child.gameObject.GetComponentInChildren<T>(includeInactive);
             return found;
         }
 
@@ -122,7 +123,7 @@ namespace UnityEngine
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 
         internal new Component MemberwiseClone() => (Component)base.MemberwiseClone();
     }
