@@ -10,6 +10,7 @@ public class PlayerLevelUIScript : MonoBehaviour
 
     private bool bHasExpUpdated;
     private float fNewExpBarValue;
+    private bool bHasLeveledUp;
 
     // Start is called before the first frame update
     void Start()
@@ -33,19 +34,21 @@ public class PlayerLevelUIScript : MonoBehaviour
         SaveLoadScript.Experience += amountIncreased;
         if(SaveLoadScript.Level <= 100)
         {
-            if (SaveLoadScript.Experience >= SaveLoadScript.Level)
+            while (SaveLoadScript.Experience >= SaveLoadScript.Level)
             {
                 SaveLoadScript.Experience -= SaveLoadScript.Level;
                 SaveLoadScript.Level++;
+                bHasLeveledUp = true;
             }
             fNewExpBarValue = ((float)SaveLoadScript.Experience / (float)SaveLoadScript.Level);
         }
         else
         {
-            if (SaveLoadScript.Experience > 100)
+            while (SaveLoadScript.Experience >= 100)
             {
                 SaveLoadScript.Experience -= 100;
                 SaveLoadScript.Level++;
+                bHasLeveledUp = true;
             }
             fNewExpBarValue = SaveLoadScript.Experience / 100f;
         }
@@ -58,7 +61,7 @@ public class PlayerLevelUIScript : MonoBehaviour
     {
         if (bHasExpUpdated)
         {
-            if (LevelBar.value < fNewExpBarValue)
+            if (LevelBar.value < fNewExpBarValue && !bHasLeveledUp)
             {
                 LevelBar.value += LevelBarStep;
                 if (LevelBar.value >= fNewExpBarValue)
@@ -72,6 +75,7 @@ public class PlayerLevelUIScript : MonoBehaviour
                     LevelCount.text = SaveLoadScript.Level.ToString();
                     LevelBar.value = 0;    //reset step
                     LevelUpIndicator.SetActive(true);
+                    bHasLeveledUp = false;
                     if (fNewExpBarValue == 0)
                         bHasExpUpdated = false;
                 }

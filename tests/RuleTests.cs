@@ -50,21 +50,29 @@ public class RuleTests
     }
 
     [Fact]
-    public void ALevelTakesAsMuchExperienceAsItsNumberUpTo100ThenMoreThan100()
+    public void ALevelTakesAsMuchExperienceAsItsNumberUpTo100Then100()
     {
-        Launch.Game();
+        Host game = Launch.Playing();
         PlayerLevelUIScript level = UIScript.ScriptObject.GameplayUI.PlayerLevelUI;
-        void Expect(int startLevel, int startExperience, int endLevel, int endExperience)
+        void Expect(int startLevel, int startExperience, int gain, int endLevel, int endExperience)
         {
             (SaveLoadScript.Level, SaveLoadScript.Experience) = (startLevel, startExperience);
-            level.GainExperience(1);
+            level.GainExperience(gain);
             Assert.Equal((endLevel, endExperience), (SaveLoadScript.Level, SaveLoadScript.Experience));
         }
-        Expect(3, 1, 3, 2);
-        Expect(3, 2, 4, 0);
-        Expect(100, 99, 101, 0);
-        Expect(101, 99, 101, 100);
-        Expect(101, 100, 102, 1);
+        Expect(3, 1, 1, 3, 2);
+        Expect(3, 2, 1, 4, 0);
+        Expect(100, 99, 1, 101, 0);
+        Expect(101, 98, 1, 101, 99);
+        Expect(101, 99, 1, 102, 0);
+
+        // A gain worth two levels: the bar goes round once, shows the new level, then fills to what is left.
+        Expect(3, 0, 8, 5, 1);
+        game.Run("wait 0.5");
+        string screen = game.Show();
+        Assert.Contains("Text Level: 5", screen);
+        Assert.Contains("Image LevelUp", screen);
+        Assert.Contains("Slider LevelBar: 0.20", screen);
     }
 
     [Fact]
