@@ -74,7 +74,7 @@ public class SaveLoadScript : MonoBehaviour {
         if (File.Exists(Application.persistentDataPath + "/info.dat"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/info.dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/info.dat", FileMode.Open);
 
             if (file.CanRead)
             {

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.Native;
 using Xunit;
@@ -33,6 +35,13 @@ public class SaveTests
         Assert.Equal(new[] { "DefaultBall", "DefaultBall", "FireBall" }, SaveLoadScript.UnlockedBalls);
         Assert.Equal(new[] { "DefaultBackground", "DefaultBackground", "Forest" }, SaveLoadScript.UnlockedBackgrounds);
         Assert.Equal((7, "1/2/2026"), (SaveLoadScript.Scores[0].score, SaveLoadScript.Scores[0].date));
+
+        // A save file that can't be read is let go, so the next save still writes it.
+        File.WriteAllText(Path.Combine(Launch.Folder, "info.dat"), "not a save");
+        Assert.ThrowsAny<Exception>(SaveLoadScript.Load);
+        SaveLoadScript.Save();
+        Launch.Game(Launch.Folder);
+        Assert.Equal(5, SaveLoadScript.Level);
     }
 
     [Fact]
