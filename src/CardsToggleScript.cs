@@ -85,7 +85,8 @@ public class CardsToggleScript : MonoBehaviour
     /// </summary>
     public void UsePtsCard(int points)
     {
-        ObjManagerScript.ScriptObject.GetActiveBall().GetComponent<BallScript>().ClearSwipe();
+        if (ObjManagerScript.ScriptObject.GetActiveBall())
+            ObjManagerScript.ScriptObject.GetActiveBall().GetComponent<BallScript>().ClearSwipe();
 
         if (points == 2)
         {

@@ -203,7 +203,7 @@ public class ShopScript : MonoBehaviour{
                 {
                     BallListUI.GetChild(i).GetComponent<Button>().enabled = false;
                     BallListUI.GetChild(i).GetComponent<BallItemScript>().Selected.SetActive(true);
-                    SaveLoadScript.UnlockedBalls[0] = BallName;
+                    SaveLoadScript.UnlockedBalls[0] = BallListUI.GetChild(i).GetComponent<BallItemScript>().BallName;
                     SaveLoadScript.Save();
 
                     ObjManagerScript.ScriptObject.ClearBallPool();
@@ -279,7 +279,7 @@ public class ShopScript : MonoBehaviour{
                 {
                     BackgroundListUI.GetChild(i).GetComponent<Button>().enabled = false;
                     BackgroundListUI.GetChild(i).GetComponent<BackgroundItemScript>().Selected.SetActive(true);
-                    LoadBackground(ActiveBackground);
+                    LoadBackground(BackgroundListUI.GetChild(i).GetComponent<BackgroundItemScript>().BackgroundName);
                     return;
                 }
             }
@@ -320,7 +320,7 @@ public class ShopScript : MonoBehaviour{
                     backgroundItem = BackgroundListUI.GetChild(i).GetComponent<BackgroundItemScript>();
                     LoadingRequested = true;
                     LoadingTimeBuffer = 1f;
-                    RequestedBackgroundName = BackgroundName;
+                    RequestedBackgroundName = backgroundItem.BackgroundName;
                     return;
                 }
             }

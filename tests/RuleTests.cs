@@ -180,7 +180,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void AnUnknownBallOrAreaFallsBackToTheFirstSelectableItemAndAMissingBundleChangesNothing()
+    public void AnUnknownBallOrAreaFallsBackToTheFirstSelectableItem()
     {
         Host game = Launch.Game();
         game.Run("tap AcceptTerms");
@@ -194,7 +194,6 @@ public class RuleTests
         game.Run("tap AreasTab");
         log = Launch.Printed(() => { UIScript.ScriptObject.ShopUI.SelectBackground("NoSuchArea"); game.Run("wait 1.1"); });
         Assert.Contains("ERROR: NoSuchArea NOT FOUND!", log);
-        Assert.Contains("Failed to load AssetBundle!", log);
         string screen = game.Show();
         Assert.Contains("Sprite DefaultBackground(Clone)", screen);
         Assert.Contains("Image DefaultBackgroundSelected", screen);
