@@ -112,7 +112,7 @@ public class GameServicesScript : MonoBehaviour
         if (Social.localUser.authenticated == true)
         {
             if (score > 0 && score < 1000)
-                Social.ReportScore(score, "YOUR_LEADERBOARD_ID", (bool success) => { });
+                Social.ReportScore(score, leaderboard_bank_shot_basketbal__leaderboard, (bool success) => { });
 
             // 100 marks the achievement complete. It is reported again after each qualifying game.
             if (score >= 5)
