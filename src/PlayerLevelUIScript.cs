@@ -19,7 +19,7 @@ public class PlayerLevelUIScript : MonoBehaviour
         LevelCount.text = SaveLoadScript.Level.ToString();
         if (SaveLoadScript.Level <= 100)
         {
-            LevelBar.value = ((float)SaveLoadScript.Experience / (float)SaveLoadScript.Level);
+            LevelBar.value = ((float)SaveLoadScript.Experience / SaveLoadScript.Level);
             Debug.Log("EXP VALUE: " + SaveLoadScript.Experience);
         }
         else
@@ -40,7 +40,7 @@ public class PlayerLevelUIScript : MonoBehaviour
                 SaveLoadScript.Level++;
                 bHasLeveledUp = true;
             }
-            fNewExpBarValue = ((float)SaveLoadScript.Experience / (float)SaveLoadScript.Level);
+            fNewExpBarValue = ((float)SaveLoadScript.Experience / SaveLoadScript.Level);
         }
         else
         {
