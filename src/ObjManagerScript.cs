@@ -215,18 +215,18 @@ public class ObjManagerScript : MonoBehaviour
         //else, no ball instantiated yet, create new one
         string CurBallName = SaveLoadScript.UnlockedBalls[0];
         Debug.Log("LOADING: " + CurBallName);
-        AssetBundle AssetBundle = AssetBundle.LoadFromFile(Path.Combine(Application.streamingAssetsPath, CurBallName.ToLower()));
-        if (AssetBundle == null)
+        AssetBundle BallBundle = AssetBundle.LoadFromFile(Path.Combine(Application.streamingAssetsPath, CurBallName.ToLower()));
+        if (BallBundle == null)
         {
             Debug.Log("Failed to load AssetBundle!");
             return null;
         }
-        GameObject NewObj = AssetBundle.LoadAsset<GameObject>(CurBallName);
-        GameObject NewBall2 = Instantiate(NewObj, MainGameScript.ScriptObject.transform, false);
-        BallPool.Add(NewBall2);
-        AssetBundle.Unload(false);
+        GameObject BallPrefab = BallBundle.LoadAsset<GameObject>(CurBallName);
+        GameObject FirstBall = Instantiate(BallPrefab, MainGameScript.ScriptObject.transform, false);
+        BallPool.Add(FirstBall);
+        BallBundle.Unload(false);
         BallInPlay = true;
-        return NewBall2;
+        return FirstBall;
     }
 
     public int MultipleBallCount
